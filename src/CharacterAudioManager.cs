@@ -55,7 +55,7 @@ public class CharacterAudioManager : MonoBehaviour
     }
     /// <summary>
     /// Must be called once per step of the movement loop: each call adds 0.01 to the step counter,
-    /// so a threshold of 0.3 plays a step every 30 calls.
+    /// so a threshold of 0.3 plays a step every 31 calls (float sums of 0.01 stay under 0.3 at 30).
     /// </summary>
     public void footStepsSoundManager()
     {

@@ -102,8 +102,7 @@ public class Gamemanager : MonoBehaviour
         _loseOnAlarm = _localLevel._alarmLose;
         _playerTransform.position = _localLevel._referencePosition.position;
         _playerTransform.rotation = _localLevel._referencePosition.rotation;
-            // Pauses the game until OnObjectiveOK; the text argument is not written to any label
-            // here.
+            // Pauses the game until OnObjectiveOK and shows the level's objective.
             displayObjectiveDialog(_localLevel._gameObjective);
      
         
@@ -131,7 +130,7 @@ public class Gamemanager : MonoBehaviour
     public void displayObjectiveDialog(string _text)
     {
         Time.timeScale = 0;
-
+        _objectiveText.text = _text;
         DialogWindow(Dialogs.Objective, true);
     }
     public void displayNotificaitonDialog(string _text)

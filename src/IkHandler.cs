@@ -43,7 +43,7 @@ public class IkHandler : MonoBehaviour
     /// Skipped during a neck break or with no gun equipped. The first run only fetches the shoulder
     /// bone; the holder follows it from then on.
     /// </summary>
-    void Sample()
+    void Update()
     {
         if (!_states._gunEquipped ||_localAnimationsHandler._currentBaseState.IsName("Break Neck") )
             return;
