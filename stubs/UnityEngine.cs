@@ -290,7 +290,7 @@ namespace UnityEngine
         public static int StringToHash(string name) => name.GetHashCode();
         public float GetFloat(int id) => floats.GetValueOrDefault(id);
         public void SetFloat(int id, float value) => floats[id] = value;
-        /// <summary>Moves the parameter toward the value, a fifth of the way for each tenth of dampTime.</summary>
+        /// <summary>Moves the parameter toward the value by deltaTime / dampTime of the way left.</summary>
         public void SetFloat(int id, float value, float dampTime, float deltaTime) =>
             floats[id] = Mathf.Lerp(GetFloat(id), value, deltaTime / dampTime);
         public bool GetBool(int id) => bools.GetValueOrDefault(id);
