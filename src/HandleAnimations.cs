@@ -50,10 +50,9 @@ public class HandleAnimations : MonoBehaviour
             if (_states._fighting)
                 return;
             float _value = Mathf.Abs(_states._horizontal) + Mathf.Abs(_states._vertical);
-            bool _verticalRes = _states._walk ? true : false;
             // Any input sets a fixed speed: 0.5 when walking or aiming, 1 when running, and 0 with
             // no input.
-            _value = _value > 0 ? (_verticalRes || _states._aiming ? 0.5f : 1f) : _value;
+            _value = _value > 0 ? (_states._walk || _states._aiming ? 0.5f : 1f) : _value;
             _anim.SetFloat(AnimatorHashes._forward, _value, 0.1f, Time.deltaTime);
         }
     }
