@@ -219,8 +219,7 @@ public class Gamemanager : MonoBehaviour
     {
         if (!_alarmStatus)
             return;
-        bool _localAlarmStatus = (_alarmStatus && _loseOnAlarm && _camLose);
-        if (_localAlarmStatus && !_alarmLoseMessage)
+        if (_alarmStatus && _loseOnAlarm && _camLose && !_alarmLoseMessage)
         {
             Invoke("loseGame", 2);
             _alarmLoseMessage = true;
@@ -311,8 +310,7 @@ public class Gamemanager : MonoBehaviour
     private void DialogWindow(Dialogs _localDialog, bool _windowStatus)
     {
      
-            GameObject _localWindow = _dialogs[(int)_localDialog];
-            _localWindow.SetActive(_windowStatus);
+            _dialogs[(int)_localDialog].SetActive(_windowStatus);
        
     }
     public void OnPause()

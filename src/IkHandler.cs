@@ -108,10 +108,9 @@ public class IkHandler : MonoBehaviour
         }
 
         _anim.SetLookAtWeight(_lookWeight, _bodyWeight, _headWeight, _headWeight, _clampWeight);
-        Vector3 _lookPos = _states._lookPosition;
 
         // An assigned override target replaces the look position.
-        _anim.SetLookAtPosition(_overrideLookTarget != null ? _overrideLookTarget.position : _lookPos);
+        _anim.SetLookAtPosition(_overrideLookTarget != null ? _overrideLookTarget.position : _states._lookPosition);
         if (_leftHandIkTarget)
         {
             _anim.SetIKPositionWeight(AvatarIKGoal.LeftHand, _leftHandIkWeight);
