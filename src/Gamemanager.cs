@@ -219,7 +219,7 @@ public class Gamemanager : MonoBehaviour
     {
         if (!_alarmStatus)
             return;
-        if (_alarmStatus && _loseOnAlarm && _camLose && !_alarmLoseMessage)
+        if (_loseOnAlarm && _camLose && !_alarmLoseMessage)
         {
             Invoke("loseGame", 2);
             _alarmLoseMessage = true;
